@@ -44,6 +44,6 @@ public class Buttons : MonoBehaviour
 
     public void onClick_ResumeGame()
     {
-
+        Time.timeScale = 1;
     }
 }

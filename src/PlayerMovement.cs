@@ -104,7 +104,7 @@ public class PlayerMovement : MonoBehaviour
                 inventoryString = "Red Inventory: \n";
                 foreach (GameObject gO in inventory)
                 {
-                    inventoryString += gO.ToString();
+                    inventoryString += gO.ToString() + "\n";
                 }
             }
 
@@ -121,15 +121,22 @@ public class PlayerMovement : MonoBehaviour
             holdingTrash = true;
         }        
 
-        // Throws the oldest item first, at most once per 0.2 seconds; the item must carry a Trash
-        // component.
+        // Throws the oldest item first, at most once per 0.2 seconds; an item without a Trash
+        // component is the Bear Mace, which throws itself.
         if (Input.GetKeyDown(throwButton) && holdingTrash == true && throwDelay < Time.time)
         {
             throwSound.Play();
             throwDelay = Time.time + 0.2f;
-            inventory[0].GetComponent<Trash>().PlayerThrowTrash();
-            inventory[0].GetComponent<Trash>().beingThrown = true;
-            inventory[0].GetComponent<Trash>().beingHeld = false;
+            if (inventory[0].GetComponent<Trash>() == null)
+            {
+                inventory[0].GetComponent<BearMace>().PlayerThrowTrash();
+            }
+            else
+            {
+                inventory[0].GetComponent<Trash>().PlayerThrowTrash();
+                inventory[0].GetComponent<Trash>().beingThrown = true;
+                inventory[0].GetComponent<Trash>().beingHeld = false;
+            }
             inventory.RemoveAt(0);
         }
     }
