@@ -42,14 +42,16 @@ public class GameTests
         Program.Run("1 LeftShift BlueHorizontal=0");
     }
 
-    /// <summary>Runs frames while the bear stays in the given state; returns how long it stayed.</summary>
-    static float TimeIn(Bear.bearState state)
+    /// <summary>Runs frames while the bear stays in the given stun, then checks that it warns again; returns how long it lasted.</summary>
+    static float Stun(Bear.bearState state)
     {
+        Assert.Equal(state, TheBear.currentBearState);
         float start = Time.time;
         for (int frame = 0; frame < 300 && TheBear.currentBearState == state; frame++)
         {
             Program.Run("1");
         }
+        Assert.Equal(Bear.bearState.preCharge, TheBear.currentBearState);
         return Time.time - start;
     }
 
@@ -174,9 +176,7 @@ public class GameTests
     {
         Find("Bear").transform.position = new Vector3(10, -4, 0);
         Program.Run("1");
-        Assert.Equal(Bear.bearState.hitWall, TheBear.currentBearState);
-        Assert.InRange(TimeIn(Bear.bearState.hitWall), 2f, 5.1f);
-        Assert.Equal(Bear.bearState.preCharge, TheBear.currentBearState);
+        Assert.InRange(Stun(Bear.bearState.hitWall), 2f, 5.1f);
         Assert.True(TheBear.redColor > 0.95f);
     }
 
@@ -185,9 +185,7 @@ public class GameTests
     {
         Find("Trash 4").transform.position = new Vector3(0, -4, 0);
         Program.Run("1");
-        Assert.Equal(Bear.bearState.sniffTrash, TheBear.currentBearState);
-        Assert.InRange(TimeIn(Bear.bearState.sniffTrash), 0.5f, 1.55f);
-        Assert.Equal(Bear.bearState.preCharge, TheBear.currentBearState);
+        Assert.InRange(Stun(Bear.bearState.sniffTrash), 0.5f, 1.55f);
         Find("Trash 4").transform.position = new Vector3(3, -2, 0);
         Program.Run("1");
         Find("Trash 4").transform.position = new Vector3(0, -4, 0);
@@ -209,10 +207,8 @@ public class GameTests
         Find("Bear").transform.position = new Vector3(0, -2.5f, 0);
         BlueThrowsRight();
         Program.Run("20");
-        Assert.Equal(Bear.bearState.hitWithTrash, TheBear.currentBearState);
         Assert.Equal(-1, Find("Bear").transform.localScale.y);
-        Assert.InRange(TimeIn(Bear.bearState.hitWithTrash), 0.6f, 5.1f);
-        Assert.Equal(Bear.bearState.preCharge, TheBear.currentBearState);
+        Assert.InRange(Stun(Bear.bearState.hitWithTrash), 0.6f, 5.1f);
         Assert.Equal(1, Find("Bear").transform.localScale.y);
     }
 
