@@ -75,7 +75,8 @@ public static class Program
             screen.AppendLine($"{name} at {player.transform.position}, sprite {look.sprite}, {look.color}, holds [{inventory}]");
         }
         GameObject bear = GameObject.Find("Bear");
-        screen.AppendLine($"Bear {bear.GetComponent<Bear>().currentBearState} at {bear.transform.position}, {bear.GetComponent<SpriteRenderer>().color}");
+        Bear bearScript = bear.GetComponent<Bear>();
+        screen.AppendLine($"Bear {bearScript.currentBearState} at {bear.transform.position}, {bear.GetComponent<SpriteRenderer>().color}, sounds played: charge {bearScript.bearChargeSound.timesPlayed}, sniff {bearScript.bearSniffSound.timesPlayed}");
         foreach (GameObject item in GameObject.FindGameObjectsWithTag("Trash"))
         {
             Trash trash = item.GetComponent<Trash>();

@@ -152,13 +152,13 @@ public class Bear : MonoBehaviour
                 if (distToTarget > 1)
                 {
                     desiredForce *= bearAccel;
-                    Vector2.ClampMagnitude(desiredForce, BEAR_MAX_ACCEL);
-                    Vector2.ClampMagnitude(bearRB.velocity, BEAR_MAX_SPEED);
+                    desiredForce = Vector2.ClampMagnitude(desiredForce, BEAR_MAX_ACCEL);
+                    bearRB.velocity = Vector2.ClampMagnitude(bearRB.velocity, BEAR_MAX_SPEED);
                 }
                 else
                 {
                     desiredForce *= bearDecel;
-                    Vector2.ClampMagnitude(desiredForce, BEAR_MAX_DECEL);
+                    desiredForce = Vector2.ClampMagnitude(desiredForce, BEAR_MAX_DECEL);
                 }
                 // Force is added every rendered frame, so acceleration grows with frame rate.
                 bearRB.AddForce(desiredForce);
@@ -187,7 +187,10 @@ public class Bear : MonoBehaviour
                 break;
 
             case bearState.sniffTrash:
-                bearSniffSound.Play();
+                if (!bearSniffSound.isPlaying)
+                {
+                    bearSniffSound.Play();
+                }
                 bearRB.velocity = Vector2.zero;
 
                 // Rocks between 340 and 350 degrees, reversing at each bound; euler angles read
@@ -223,6 +226,7 @@ public class Bear : MonoBehaviour
                 if (hitWithTrashTimer < Time.time)
                 {
                     transform.localScale = new Vector3(transform.localScale.x, 1, transform.localScale.z);
+                    redColor = 1;
                     currentBearState = bearState.preCharge;
                 }
                 break;

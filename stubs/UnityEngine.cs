@@ -15,7 +15,7 @@ namespace UnityEngine
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public void Normalize() { float m = magnitude; if (m > 0) { x /= m; y /= m; } }
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static Vector2 ClampMagnitude(Vector2 v, float max) => v.magnitude > max ? v * (max / v.magnitude) : v;
+        public static Vector2 ClampMagnitude(Vector2 v, float max) => v.magnitude * v.magnitude > max * max ? v * (max / v.magnitude) : v;
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 v, float f) => new Vector2(v.x * f, v.y * f);
@@ -190,9 +190,12 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        /// <summary>Host lever: how often the sound was played (nothing is heard).</summary>
+        /// <summary>Host levers: how often the sound was played and how many seconds one play lasts (nothing is heard).</summary>
         public int timesPlayed;
-        public void Play() => timesPlayed++;
+        public float length = 1;
+        float playingUntil = float.MinValue;
+        public bool isPlaying => Time.time < playingUntil;
+        public void Play() { timesPlayed++; playingUntil = Time.time + length; }
     }
 
     /// <summary>Host lever: the scene builders, the objects of the active scene, and one frame.</summary>

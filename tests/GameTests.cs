@@ -186,6 +186,7 @@ public class GameTests
         Find("Trash 4").transform.position = new Vector3(0, -4, 0);
         Program.Run("1");
         Assert.InRange(Stun(Bear.bearState.sniffTrash), 0.5f, 1.55f);
+        Assert.InRange(TheBear.bearSniffSound.timesPlayed, 1, 2);
         Find("Trash 4").transform.position = new Vector3(3, -2, 0);
         Program.Run("1");
         Find("Trash 4").transform.position = new Vector3(0, -4, 0);
