@@ -190,12 +190,11 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        /// <summary>Host levers: how often the sound was played and how many seconds one play lasts (nothing is heard).</summary>
+        /// <summary>Host lever: how often the sound was played (nothing is heard; one play lasts a second).</summary>
         public int timesPlayed;
-        public float length = 1;
         float playingUntil = float.MinValue;
         public bool isPlaying => Time.time < playingUntil;
-        public void Play() { timesPlayed++; playingUntil = Time.time + length; }
+        public void Play() { timesPlayed++; playingUntil = Time.time + 1; }
     }
 
     /// <summary>Host lever: the scene builders, the objects of the active scene, and one frame.</summary>
